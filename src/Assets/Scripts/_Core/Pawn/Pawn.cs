@@ -1,0 +1,31 @@
+using Pawn.Stats;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Pawn
+{
+    using static EnumHelper;
+    public class Pawn : MonoBehaviour
+    {
+        private readonly Dictionary<ResourceName, float> resources = new();
+
+        public event Action<ResourceName, float> OnResourceValueChanged;
+        public event Action<ResourceName, float> OnResourceValueChangedByAmount;
+
+        public StatContainer StatContainer { get; } = new();
+
+        public float GetResourceValue(ResourceName resourceName)
+        {
+            return resources.TryGetValue(resourceName, out var value) ? value : StatContainer.GetStatValue(GetStatNameFromResourceName(resourceName));
+        }
+
+        public void ChangeResourceValue(ResourceName resourceName, float amount)
+        {
+            var value = GetResourceValue(resourceName) + amount;
+            resources[resourceName] = value;
+            OnResourceValueChanged?.Invoke(resourceName, value);
+            OnResourceValueChangedByAmount?.Invoke(resourceName, amount);
+        }
+    }
+}
