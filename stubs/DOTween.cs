@@ -1,115 +1,108 @@
-// Stand-in for DOTween (DG.Tweening), which can't be had here: sequences of linear tweens that Engine.Frame advances.
+// Stand-in for DOTween: sequences of linear tweens that Engine.Frame advances.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 
-namespace DG.Tweening
+namespace DG.Tweening;
+
+public enum Ease { InOutSine, InBack, InSine, InCubic }
+
+public delegate void TweenCallback();
+
+public static class DOTween
 {
-    public enum Ease
+    internal static readonly List<Sequence> sequences = new();
+
+    public static Sequence Sequence()
     {
-        InOutSine,
-        InBack,
-        InSine,
-        InCubic
+        var sequence = new Sequence();
+        sequences.Add(sequence);
+        return sequence;
     }
 
-    public delegate void TweenCallback();
+    internal static void Update(float deltaTime) => sequences.ToList().Where(s => s.Update(deltaTime)).ToList().ForEach(s => sequences.Remove(s));
+}
 
-    public static class DOTween
+public class Tween
+{
+    internal float at, duration;
+    internal Action<float> apply;
+}
+
+public class Tweener<T> : Tween
+{
+    private readonly Func<T> get;
+    private readonly Action<T> set;
+    private readonly T end;
+    private T from;
+    private bool hasFrom;
+
+    internal Tweener(Func<T> get, Action<T> set, T end, float duration)
     {
-        internal static readonly List<Sequence> sequences = new();
-
-        public static Sequence Sequence()
-        {
-            var sequence = new Sequence();
-            sequences.Add(sequence);
-            return sequence;
-        }
-
-        internal static void Update(float deltaTime) => sequences.ToList().Where(s => s.Update(deltaTime)).ToList().ForEach(s => sequences.Remove(s));
+        (this.get, this.set, this.end, this.duration) = (get, set, end, duration);
+        apply = Goto;
     }
 
-    public class Tween
+    public Tweener<T> SetEase(Ease ease) => this;
+
+    public Tweener<T> From(T value)
     {
-        internal float duration;
-        internal Action<float> apply;
+        (from, hasFrom) = (value, true);
+        return this;
     }
 
-    public class Tweener<T> : Tween
+    private void Goto(float t)
     {
-        private readonly Func<T> get;
-        private readonly Action<T> set;
-        private readonly T end;
-        private T from;
-        private bool hasFrom;
-
-        internal Tweener(Func<T> get, Action<T> set, T end, float duration)
+        if (!hasFrom)
         {
-            (this.get, this.set, this.end, this.duration) = (get, set, end, duration);
-            apply = Goto;
+            (from, hasFrom) = (get(), true);
         }
+        set((T)(from + ((dynamic)end - from) * t));
+    }
+}
 
-        public Tweener<T> SetEase(Ease ease) => this;
+public class Sequence
+{
+    private readonly List<Tween> tweens = new();
+    private float end, last, elapsed;
 
-        public Tweener<T> From(T value)
+    public Sequence Append(Tween tween) => Insert(end, tween);
+
+    public Sequence Join(Tween tween) => Insert(last, tween);
+
+    public Sequence Insert(float atPosition, Tween tween)
+    {
+        tweens.Add(tween);
+        tween.at = last = atPosition;
+        end = Math.Max(end, atPosition + tween.duration);
+        return this;
+    }
+
+    public Sequence AppendCallback(TweenCallback callback) => Append(new Tween() { apply = _ => callback() });
+
+    internal bool Update(float deltaTime)
+    {
+        elapsed += deltaTime;
+        foreach (var tween in tweens.Where(t => t.at <= elapsed).ToList())
         {
-            (from, hasFrom) = (value, true);
-            return this;
-        }
-
-        private void Goto(float t)
-        {
-            if (!hasFrom)
+            var progress = tween.duration > 0 ? Math.Min(1, (elapsed - tween.at) / tween.duration) : 1;
+            tween.apply(progress);
+            if (progress == 1)
             {
-                (from, hasFrom) = (get(), true);
+                tweens.Remove(tween);
             }
-            set((T)(from + ((dynamic)end - from) * t));
         }
+        return tweens.Count == 0;
     }
+}
 
-    public class Sequence
-    {
-        private readonly List<(float at, Tween tween)> parts = new();
-        private float end, last, elapsed;
+public static class ShortcutExtensions
+{
+    public static Tweener<float> DOFade(this TMP_Text target, float endValue, float duration) => new(() => target.color.a, a => target.color = target.color with { a = a }, endValue, duration);
 
-        public Sequence Append(Tween tween) => Insert(end, tween);
+    public static Tweener<Vector3> DOScale(this Transform target, Vector3 endValue, float duration) => new(() => target.localScale, s => target.localScale = s, endValue, duration);
 
-        public Sequence Join(Tween tween) => Insert(last, tween);
-
-        public Sequence Insert(float atPosition, Tween tween)
-        {
-            parts.Add((atPosition, tween));
-            last = atPosition;
-            end = Math.Max(end, atPosition + tween.duration);
-            return this;
-        }
-
-        public Sequence AppendCallback(TweenCallback callback) => Append(new Tween { apply = _ => callback() });
-
-        internal bool Update(float deltaTime)
-        {
-            elapsed += deltaTime;
-            foreach (var part in parts.Where(p => p.at <= elapsed).ToList())
-            {
-                var t = part.tween.duration > 0 ? Math.Min(1, (elapsed - part.at) / part.tween.duration) : 1;
-                part.tween.apply(t);
-                if (t >= 1)
-                {
-                    parts.Remove(part);
-                }
-            }
-            return parts.Count == 0;
-        }
-    }
-
-    public static class ShortcutExtensions
-    {
-        public static Tweener<float> DOFade(this TMP_Text target, float endValue, float duration) => new(() => target.color.a, a => target.color = target.color with { a = a }, endValue, duration);
-
-        public static Tweener<Vector3> DOScale(this Transform target, Vector3 endValue, float duration) => new(() => target.localScale, s => target.localScale = s, endValue, duration);
-
-        public static Tweener<float> DOLocalMoveY(this Transform target, float endValue, float duration) => new(() => target.localPosition.y, y => target.localPosition = target.localPosition with { y = y }, endValue, duration);
-    }
+    public static Tweener<float> DOLocalMoveY(this Transform target, float endValue, float duration) => new(() => target.localPosition.y, y => target.localPosition = target.localPosition with { y = y }, endValue, duration);
 }

@@ -1,8 +1,7 @@
-// Stand-ins for the Unity packages the scripts use, which can't be had here: UI (Image), TextMeshPro (TMP_Text),
-// Localization (LocalizedString, its variables and string table, LocalizeStringEvent) and VFX Graph (VisualEffect).
+// Stand-ins for Unity's packages: UI, TextMeshPro (its text shows the LocalizeStringEvent beside it), Localization
+// (with a string table that the host fills) and VFX Graph.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using TMPro;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;
 
 namespace UnityEngine.UI
@@ -18,8 +17,9 @@ namespace TMPro
 {
     public class TMP_Text : UnityEngine.Component
     {
-        public string text;
-        public UnityEngine.Color color = UnityEngine.Color.white;
+        public UnityEngine.Color color;
+
+        public string text => GetComponent<UnityEngine.Localization.Components.LocalizeStringEvent>().StringReference.GetLocalizedString();
     }
 }
 
@@ -36,9 +36,7 @@ namespace UnityEngine.Localization
 
 namespace UnityEngine.Localization.SmartFormat.PersistentVariables
 {
-    public interface IVariable
-    {
-    }
+    public interface IVariable { }
 
     public class Variable<T> : IVariable
     {
@@ -52,17 +50,7 @@ namespace UnityEngine.Localization.Components
 {
     public class LocalizeStringEvent : Component
     {
-        private LocalizedString stringReference;
-
-        public LocalizedString StringReference
-        {
-            get => stringReference;
-            set
-            {
-                stringReference = value;
-                GetComponent<TMP_Text>().text = value.GetLocalizedString();
-            }
-        }
+        public LocalizedString StringReference;
     }
 }
 
@@ -81,4 +69,17 @@ namespace UnityEngine.VFX
         public float GetFloat(string name) => (float)values[name];
         public int GetInt(string name) => (int)values[name];
     }
+}
+
+namespace UnityEngine.Serialization
+{
+    public class FormerlySerializedAsAttribute : System.Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoPlayer { }
 }

@@ -1,20 +1,12 @@
-// Small working replacement for the maker's TeppichsTools library, which is not served: the pool and the editor log.
+// Small working replacement for the maker's TeppichsTools library: the pool and the editor log.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace TeppichsTools.Creation.Pools
 {
-    public class PrefabObjectPool<T> where T : Component
+    public class PrefabObjectPool<T>(T prefab, Transform parent) where T : Component
     {
         private readonly List<T> objects = new();
-        private readonly T prefab;
-        private readonly Transform parent;
-
-        public PrefabObjectPool(T prefab, Transform parent)
-        {
-            this.prefab = prefab;
-            this.parent = parent;
-        }
 
         public T Next()
         {

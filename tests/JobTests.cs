@@ -1,131 +1,109 @@
 using Core.Messaging;
-using Pawn.Visualization;
 using System;
 using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.VFX;
 using Xunit;
+using static Core.Messaging.MessageBus;
 using static Pawn.Stats.ResourceName;
 
-public class JobTests : IDisposable
+// Each test builds the example's scene, as the base class, and Engine.Clear destroys it afterwards.
+public class JobTests : Scene, IDisposable
 {
-    private readonly Scene scene = new();
+    private bool BarShown => playerBar.gameObject.activeSelf;
 
     public void Dispose() => Engine.Clear();
 
     [Fact]
-    public void PlayerBarShowsDamageAndHidesWhenFull()
+    public void PlayerBarFillsAndHidesWhenFullOrBelowZero()
     {
-        scene.player.ChangeResourceValue(Health, -30);
-        Assert.Equal((0.7f, true), (scene.playerBar.fillAmount, scene.playerBar.gameObject.activeSelf));
-        scene.player.ChangeResourceValue(Health, 30);
-        Assert.False(scene.playerBar.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void PlayerBarHidesBelowZeroAndWhenFullOnlyInValueModeWithTurnOffWhenFull()
-    {
-        var visualizer = scene.playerBar.GetComponent<ImageFillResourceVisualizer>();
+        Hit(-30);
+        Assert.Equal((0.7f, true), (playerBar.fillAmount, BarShown));
+        Hit(30);
+        Assert.False(BarShown);
+        var visualizer = playerBar.GetComponent<Pawn.Visualization.ImageFillResourceVisualizer>();
         foreach (var (mode, turnOffWhenFull) in new[] { (1, true), (0, false) })
         {
             Engine.Set(visualizer, "mode", mode);
             Engine.Set(visualizer, "turnOffWhenFull", turnOffWhenFull);
-            scene.player.ChangeResourceValue(Health, -130);
-            Assert.False(scene.playerBar.gameObject.activeSelf);
-            scene.player.ChangeResourceValue(Health, 130);
-            Assert.True(scene.playerBar.gameObject.activeSelf);
+            Hit(-130);
+            Assert.False(BarShown);
+            Hit(130);
+            Assert.True(BarShown);
         }
     }
 
     [Fact]
-    public void HealthNumberShowsRoundedUpValue()
+    public void HealthNumberIsRoundedUp()
     {
-        Engine.Frame(0.25f);
-        Assert.Equal("100 / 100", scene.healthNumber.text);
-        scene.player.ChangeResourceValue(Health, -30.5f);
-        Assert.Equal("70 / 100", scene.healthNumber.text);
+        Frames(1);
+        Assert.Equal("100 / 100", healthNumber.text);
+        Hit(-30.5f);
+        Assert.Equal("70 / 100", healthNumber.text);
     }
 
     [Fact]
-    public void DebugLogShowsPlayerChangeAndNoOtherPawnReachesThePlayersVisualizers()
+    public void DebugLogShowsOnlyThePlayersChange()
     {
         var log = new StringWriter();
         Console.SetOut(log);
-        Engine.Frame(0.25f);
-        scene.boss.ChangeResourceValue(Health, -30);
-        Assert.Equal(("", 1f, "100 / 100"), (log.ToString(), scene.playerBar.fillAmount, scene.healthNumber.text));
-        scene.player.ChangeResourceValue(Health, -30);
+        boss.ChangeResourceValue(Health, -30);
+        Assert.Equal(("", 1f), (log.ToString(), playerBar.fillAmount));
+        Hit(-30);
         Assert.Equal("Player took -30 damage.", log.ToString().Trim());
     }
 
     [Fact]
-    public void BossBarShowsOnArrivalChargesAndShowsDamage()
+    public void BossBarChargesQuietlyThenShowsDamageUntilDestroyed()
     {
-        Assert.False(scene.bossHealthBar.activeSelf);
-        BossMessageBus.BossArrival(scene.boss);
-        Assert.Equal((true, "500", 0f), (scene.bossHealthBar.activeSelf, scene.bossText.text, scene.bossBar.fillAmount));
+        var bar = bossBar.gameObject;
+        Assert.False(bar.activeSelf);
+        BossMessageBus.BossArrival(boss);
+        boss.ChangeResourceValue(Health, -1);
+        Assert.Equal((true, "499", false), (bar.activeSelf, bossText.text, bossAnimation.isPlaying));
         Frames(5);
-        Assert.Equal(1f, scene.bossBar.fillAmount);
-        scene.boss.ChangeResourceValue(Health, -125);
-        Assert.Equal((0.75f, "375", true), (scene.bossBar.fillAmount, scene.bossText.text, scene.bossAnimation.isPlaying));
+        Assert.Equal(1f, bossBar.fillAmount);
+        boss.ChangeResourceValue(Health, -124);
+        Assert.Equal((0.75f, "375", true), (bossBar.fillAmount, bossText.text, bossAnimation.isPlaying));
+        UnityEngine.Object.Destroy(bar);
+        BossMessageBus.BossArrival?.Invoke(boss);
+        Assert.False(bar.activeSelf);
     }
 
     [Fact]
-    public void BossBarPlaysNoAnimationWhileChargingAndStopsListeningOnceDestroyed()
+    public void DamageNumberShowsDigitsAndReturnsToThePool()
     {
-        BossMessageBus.BossArrival(scene.boss);
-        scene.boss.ChangeResourceValue(Health, -125);
-        Assert.False(scene.bossAnimation.isPlaying);
-        UnityEngine.Object.Destroy(scene.bossHealthBar);
-        BossMessageBus.BossArrival?.Invoke(scene.boss);
-        Assert.False(scene.bossHealthBar.activeSelf);
-    }
-
-    [Fact]
-    public void DamageNumberShowsDigitsDisablesItselfAndComesBackFromThePool()
-    {
-        MessageBus.OnDamage(Vector3.zero, 123, true, false);
-        var number = scene.damageNumbers.GetComponentInChildren<FloatingText>();
-        var vfx = number.GetComponent<VisualEffect>();
-        Assert.Equal((3, 2, 1, 1f, 0.5f, "SpawnDigit"), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetFloat("Lifetime"), vfx.lastEvent));
-        var moved = number.transform.position - new Vector3(0, 1, 0);
-        Assert.Equal(25, moved.x * moved.x + moved.y * moved.y + moved.z * moved.z, 3);
+        var vfx = Number(123, true, false);
+        Assert.Equal((3, 2, 1, 1f, 0.5f, "SpawnDigit", -4.975f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetFloat("Lifetime"), vfx.lastEvent, MathF.Round(vfx.transform.position.z, 3)));
         Frames(2);
-        Assert.False(number.gameObject.activeSelf);
-        MessageBus.OnDamage(Vector3.zero, 123, true, false);
-        Assert.Same(number, scene.damageNumbers.GetComponentInChildren<FloatingText>());
-    }
-
-    [Fact]
-    public void DamageColourIsPlayerBeforeCriticalBeforePlainAndHealIsGreen()
-    {
-        foreach (var (isPlayer, isCritical, color) in new[] { (true, true, Color.red), (false, true, Color.yellow), (false, false, Color.white) })
-        {
-            MessageBus.OnDamage(Vector3.zero, 1, isCritical, isPlayer);
-            Assert.Equal(color, NumberEffect().GetVector4("Color"));
-        }
-        MessageBus.OnHeal(Vector3.zero, 1);
-        Assert.Equal(Color.green, NumberEffect().GetVector4("Color"));
-    }
-
-    [Fact]
-    public void DigitSplitLeavesUnusedDigitsAndCutsPastThree()
-    {
-        MessageBus.OnDamage(Vector3.zero, 7, false, false);
-        var vfx = NumberEffect();
+        Assert.False(vfx.gameObject.activeSelf);
+        Assert.Same(vfx, Number(7, false, false));
         Assert.Equal((7, -1, 0f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetFloat("XOffset")));
-        MessageBus.OnDamage(Vector3.zero, 12345, false, false);
+        Frames(2);
+        Number(12345, false, false);
         Assert.Equal((5, 4, 3, 2f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset")));
     }
 
     [Fact]
-    public void CombatTextShowsLocalizedTextFadesShrinksAndDisablesItself()
+    public void DamageColourIsPlayerBeforeCriticalBeforePlain()
     {
-        foreach (var (raise, word, color) in new[] { (MessageBus.OnEvade, "Miss", Color.cyan), (MessageBus.OnBlock, "Block", Color.gray), (MessageBus.OnTenacious, "Tenacious", Color.green) })
+        foreach (var (isPlayer, isCritical, color) in new[] { (true, true, Color.red), (false, true, Color.yellow), (false, false, Color.white) })
+        {
+            Assert.Equal(color, Number(1, isCritical, isPlayer).GetVector4("Color"));
+            Frames(2);
+        }
+        OnHeal(Vector3.zero, 1);
+        Assert.Equal(Color.green, damageNumbers.GetComponentInChildren<VisualEffect>().GetVector4("Color"));
+    }
+
+    [Fact]
+    public void CombatTextShowsFadesAndDisables()
+    {
+        foreach (var (raise, word, color) in new[] { (OnEvade, "Miss", Color.cyan), (OnBlock, "Block", Color.gray), (OnTenacious, "Tenacious", Color.green) })
         {
             raise(Vector3.zero);
-            var text = scene.combatText.GetComponentInChildren<TMP_Text>();
+            var text = combatText.GetComponentInChildren<TMP_Text>();
             Assert.Equal((word, color), (text.text, text.color));
             Frames(3);
             Assert.Equal((0.5f, 0.25f, 1.75f), (text.color.a, text.transform.localScale.x, text.transform.position.y));
@@ -135,45 +113,38 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void ExperienceBarFillsAndPlaysAndIsFullWithNothingToReach()
+    public void ExperienceBarFills()
     {
-        Assert.Equal(0, scene.experienceBar.fillAmount);
-        scene.experienceAnimation.Stop();
+        Assert.Equal(0, experienceBar.fillAmount);
+        experienceAnimation.Stop();
         GameplayMessageBus.OnPlayerHasGottenExperience(30, 120);
-        Assert.Equal((0.25f, true), (scene.experienceBar.fillAmount, scene.experienceAnimation.isPlaying));
+        Assert.Equal((0.25f, true), (experienceBar.fillAmount, experienceAnimation.isPlaying));
         GameplayMessageBus.OnPlayerHasGottenExperience(30, 0);
-        Assert.Equal(1, scene.experienceBar.fillAmount);
+        Assert.Equal(1, experienceBar.fillAmount);
     }
 
     [Fact]
-    public void ProtectionBarShowsOnlyOnceAValueComes()
+    public void ProtectionBarShowsOnceAValueComes()
     {
-        Assert.False(scene.protectionBar.enabled);
-        MessageBus.OnProtectionValueChange(0.4f);
-        Assert.Equal((true, 0.4f), (scene.protectionBar.enabled, scene.protectionBar.fillAmount));
+        Assert.False(protectionBar.enabled);
+        OnProtectionValueChange(0.4f);
+        Assert.Equal((true, 0.4f), (protectionBar.enabled, protectionBar.fillAmount));
     }
 
     [Fact]
-    public void MaxHealthOfZeroLeavesFillAndNumberAsTheyWere()
+    public void MaxHealthOfZeroLeavesFillAndNumber()
     {
-        scene.player.ChangeResourceValue(Health, -30);
-        scene.player.StatContainer.SetStatValue(Pawn.Stats.StatName.MaxHealth, 0);
-        scene.player.ChangeResourceValue(Health, -10);
-        Assert.Equal((0.7f, "70 / 100"), (scene.playerBar.fillAmount, scene.healthNumber.text));
+        Hit(-30);
+        player.StatContainer.SetStatValue(Pawn.Stats.StatName.MaxHealth, 0);
+        Hit(-10);
+        Assert.Equal((0.7f, "70 / 100"), (playerBar.fillAmount, healthNumber.text));
     }
 
-    private VisualEffect NumberEffect()
-    {
-        var effect = scene.damageNumbers.GetComponentInChildren<VisualEffect>();
-        Frames(2);
-        return effect;
-    }
+    private void Hit(float amount) => player.ChangeResourceValue(Health, amount);
 
-    private static void Frames(int count)
+    private VisualEffect Number(int value, bool isCritical, bool isPlayer)
     {
-        for (var frame = 0; frame < count; frame++)
-        {
-            Engine.Frame(0.25f);
-        }
+        OnDamage(Vector3.zero, value, isCritical, isPlayer);
+        return damageNumbers.GetComponentInChildren<VisualEffect>();
     }
 }

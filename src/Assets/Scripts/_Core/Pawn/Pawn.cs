@@ -15,10 +15,7 @@ namespace Pawn
 
         public StatContainer StatContainer { get; } = new();
 
-        public float GetResourceValue(ResourceName resourceName)
-        {
-            return resources.TryGetValue(resourceName, out var value) ? value : StatContainer.GetStatValue(GetStatNameFromResourceName(resourceName));
-        }
+        public float GetResourceValue(ResourceName resourceName) => resources.TryGetValue(resourceName, out var value) ? value : StatContainer.GetStatValue(GetStatNameFromResourceName(resourceName));
 
         public void ChangeResourceValue(ResourceName resourceName, float amount)
         {
