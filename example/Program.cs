@@ -4,6 +4,7 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.VFX;
+using static Core.Messaging.MessageBus;
 using static Pawn.Stats.ResourceName;
 
 var scene = new Scene();
@@ -14,7 +15,7 @@ Console.WriteLine($"2. at Start: {scene.healthNumber.text}");
 foreach (var amount in new[] { -30, 0.5f, 29.5f, -130 })
 {
     scene.player.ChangeResourceValue(Health, amount);
-    Console.WriteLine($"1, 2, 3. player changed by {amount}: bar fill {bar.fillAmount}, shown {bar.gameObject.activeSelf}, number {scene.healthNumber.text}");
+    Console.WriteLine($"1, 2. player changed by {amount}: bar fill {bar.fillAmount}, shown {bar.gameObject.activeSelf}, number {scene.healthNumber.text}");
 }
 Console.WriteLine($"4. before the boss arrives: shown {boss.gameObject.activeSelf}");
 BossMessageBus.BossArrival(scene.boss);
@@ -24,47 +25,39 @@ for (var frame = 0; frame < 6; frame++)
     Scene.Frames(1);
 }
 scene.boss.ChangeResourceValue(Health, -125);
-Console.WriteLine($"3, 4. boss took 125 (no log line): fill {boss.fillAmount}, text {scene.bossText.text}, animation {scene.bossAnimation.isPlaying}; player bar {bar.fillAmount}");
+Console.WriteLine($"3, 4. boss took 125, no log line: fill {boss.fillAmount}, text {scene.bossText.text}, animation {scene.bossAnimation.isPlaying}");
 UnityEngine.Object.Destroy(boss.gameObject);
 BossMessageBus.BossArrival?.Invoke(scene.boss);
 Console.WriteLine($"4. destroyed, then the boss arrives again: shown {boss.gameObject.activeSelf}");
 
 VisualEffect first = null;
-foreach (var (what, raise) in new (string, Action)[]
-{
-    ("critical 123", () => MessageBus.OnDamage(Vector3.zero, 123, true, false)),
-    ("45 on the player", () => MessageBus.OnDamage(Vector3.zero, 45, false, true)),
-    ("7", () => MessageBus.OnDamage(Vector3.zero, 7, false, false)),
-    ("heal 20", () => MessageBus.OnHeal(Vector3.zero, 20)),
-})
+foreach (var raise in new Action[] { () => OnDamage(Vector3.zero, 123, true, false), () => OnDamage(Vector3.zero, 45, false, true), () => OnDamage(Vector3.zero, 7, false, false), () => OnHeal(Vector3.zero, 20) })
 {
     raise();
     var vfx = scene.damageNumbers.GetComponentInChildren<VisualEffect>();
     first ??= vfx;
-    Console.WriteLine($"5. {what}: digits {vfx.GetInt("Number1")} {vfx.GetInt("Number2")} {vfx.GetInt("Number3")}, XOffset {vfx.GetFloat("XOffset")}, Lifetime {vfx.GetFloat("Lifetime")}, colour {vfx.GetVector4("Color")}, event {vfx.lastEvent}, at {vfx.transform.position}, the first instance {vfx == first}");
+    Console.WriteLine($"5. digits {vfx.GetInt("Number1")} {vfx.GetInt("Number2")} {vfx.GetInt("Number3")}, XOffset {vfx.GetFloat("XOffset")}, Lifetime {vfx.GetFloat("Lifetime")}, colour {vfx.GetVector4("Color")}, {vfx.lastEvent} at {vfx.transform.position}, first instance {vfx == first}");
     Scene.Frames(2);
     Console.WriteLine($"5. after numberDuration: shown {vfx.gameObject.activeSelf}");
 }
 
-foreach (var raise in new[] { MessageBus.OnEvade, MessageBus.OnBlock, MessageBus.OnTenacious })
+foreach (var raise in new[] { OnEvade, OnBlock, OnTenacious })
 {
     raise(Vector3.zero);
     var text = scene.combatText.GetComponentInChildren<TMP_Text>();
-    Console.WriteLine($"6. {text.text}, colour {text.color}");
-    for (var frame = 1; frame <= 4; frame++)
+    for (var frame = 0; frame < 5; frame++)
     {
+        Console.WriteLine($"6. frame {frame}: {text.text}, colour {text.color}, scale {text.transform.localScale.x}, y {text.transform.position.y}, shown {text.gameObject.activeSelf}");
         Scene.Frames(1);
-        Console.WriteLine($"6. frame {frame}: alpha {text.color.a}, scale {text.transform.localScale.x}, y {text.transform.position.y}, shown {text.gameObject.activeSelf}");
     }
 }
 
-Console.WriteLine($"7. at Awake: fill {scene.experienceBar.fillAmount}");
+Console.WriteLine($"7, 8. at Awake: experience fill {scene.experienceBar.fillAmount}, protection shown {scene.protectionBar.enabled}");
 GameplayMessageBus.OnPlayerHasGottenExperience(30, 120);
 Console.WriteLine($"7. 30 of 120: fill {scene.experienceBar.fillAmount}, animation {scene.experienceAnimation.isPlaying}");
 GameplayMessageBus.OnPlayerHasGottenExperience(50, 0);
 Console.WriteLine($"7. 50 of 0: fill {scene.experienceBar.fillAmount}");
-Console.WriteLine($"8. shown {scene.protectionBar.enabled}");
-MessageBus.OnProtectionValueChange(0.4f);
+OnProtectionValueChange(0.4f);
 Console.WriteLine($"8. 0.4: shown {scene.protectionBar.enabled}, fill {scene.protectionBar.fillAmount}");
 
 scene.player.StatContainer.SetStatValue(Pawn.Stats.StatName.MaxHealth, 0);

@@ -61,7 +61,7 @@ public class Scene
         }
     }
 
-    protected static T Add<T>(Component beside, params object[] fields) where T : Component, new()
+    private static T Add<T>(Component beside, params object[] fields) where T : Component, new()
     {
         var gameObject = beside.gameObject;
         var active = gameObject.activeSelf;

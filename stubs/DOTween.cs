@@ -22,7 +22,7 @@ public static class DOTween
         return sequence;
     }
 
-    internal static void Update(float deltaTime) => sequences.ToList().Where(s => s.Update(deltaTime)).ToList().ForEach(s => sequences.Remove(s));
+    internal static void Update(float deltaTime) => sequences.RemoveAll(s => s.Update(deltaTime));
 }
 
 public class Tween
@@ -31,13 +31,12 @@ public class Tween
     internal Action<float> apply;
 }
 
-public class Tweener<T> : Tween
+public class Tweener<T> : Tween where T : struct
 {
     private readonly Func<T> get;
     private readonly Action<T> set;
     private readonly T end;
-    private T from;
-    private bool hasFrom;
+    private T? from;
 
     internal Tweener(Func<T> get, Action<T> set, T end, float duration)
     {
@@ -49,17 +48,14 @@ public class Tweener<T> : Tween
 
     public Tweener<T> From(T value)
     {
-        (from, hasFrom) = (value, true);
+        set(value);
         return this;
     }
 
     private void Goto(float t)
     {
-        if (!hasFrom)
-        {
-            (from, hasFrom) = (get(), true);
-        }
-        set((T)(from + ((dynamic)end - from) * t));
+        from ??= get();
+        set((T)(from.Value + ((dynamic)end - from.Value) * t));
     }
 }
 

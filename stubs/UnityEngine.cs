@@ -103,7 +103,7 @@ public class Component : Object
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-    public T GetComponentInChildren<T>() => GameObject.all.Where(g => g.activeSelf && g.transform.IsChildOf(transform)).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    public T GetComponentInChildren<T>() => GameObject.all.Where(g => g.activeSelf && (g == gameObject || g.transform.parent == transform)).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     internal void Send(string message) => GetType().GetMethod(message, Members)?.Invoke(this, null);
 }
@@ -193,8 +193,6 @@ public class Transform : Component
         get => position - (parent?.position ?? Vector3.zero);
         set => position = value + (parent?.position ?? Vector3.zero);
     }
-
-    public bool IsChildOf(Transform other) => this == other || parent != null && parent.IsChildOf(other);
 }
 
 public class Camera : Component

@@ -8,7 +8,7 @@ using Xunit;
 using static Core.Messaging.MessageBus;
 using static Pawn.Stats.ResourceName;
 
-// Each test builds the example's scene, as the base class, and Engine.Clear destroys it afterwards.
+// Each test builds the example's scene, its base class, and clears it afterwards.
 public class JobTests : Scene, IDisposable
 {
     private bool BarShown => playerBar.gameObject.activeSelf;
@@ -35,12 +35,15 @@ public class JobTests : Scene, IDisposable
     }
 
     [Fact]
-    public void HealthNumberIsRoundedUp()
+    public void HealthNumberIsRoundedUpAndStaysWithMaxHealthZero()
     {
         Frames(1);
         Assert.Equal("100 / 100", healthNumber.text);
         Hit(-30.5f);
         Assert.Equal("70 / 100", healthNumber.text);
+        player.StatContainer.SetStatValue(Pawn.Stats.StatName.MaxHealth, 0);
+        Hit(-10);
+        Assert.Equal(("70 / 100", 0.695f), (healthNumber.text, playerBar.fillAmount));
     }
 
     [Fact]
@@ -72,29 +75,21 @@ public class JobTests : Scene, IDisposable
     }
 
     [Fact]
-    public void DamageNumberShowsDigitsAndReturnsToThePool()
+    public void DamageNumberShowsDigitsAndColourAndReturnsToThePool()
     {
         var vfx = Number(123, true, false);
-        Assert.Equal((3, 2, 1, 1f, 0.5f, "SpawnDigit", -4.975f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetFloat("Lifetime"), vfx.lastEvent, MathF.Round(vfx.transform.position.z, 3)));
+        Assert.Equal((3, 2, 1, 1f, Color.yellow), Shown(vfx));
+        Assert.Equal((0.5f, "SpawnDigit", -4.975f), (vfx.GetFloat("Lifetime"), vfx.lastEvent, MathF.Round(vfx.transform.position.z, 3)));
         Frames(2);
         Assert.False(vfx.gameObject.activeSelf);
-        Assert.Same(vfx, Number(7, false, false));
-        Assert.Equal((7, -1, 0f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetFloat("XOffset")));
+        Assert.Same(vfx, Number(7, true, true));
+        Assert.Equal((7, -1, -1, 0f, Color.red), Shown(vfx));
         Frames(2);
         Number(12345, false, false);
-        Assert.Equal((5, 4, 3, 2f), (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset")));
-    }
-
-    [Fact]
-    public void DamageColourIsPlayerBeforeCriticalBeforePlain()
-    {
-        foreach (var (isPlayer, isCritical, color) in new[] { (true, true, Color.red), (false, true, Color.yellow), (false, false, Color.white) })
-        {
-            Assert.Equal(color, Number(1, isCritical, isPlayer).GetVector4("Color"));
-            Frames(2);
-        }
+        Assert.Equal((5, 4, 3, 2f, Color.white), Shown(vfx));
+        Frames(2);
         OnHeal(Vector3.zero, 1);
-        Assert.Equal(Color.green, damageNumbers.GetComponentInChildren<VisualEffect>().GetVector4("Color"));
+        Assert.Equal(Color.green, vfx.GetVector4("Color"));
     }
 
     [Fact]
@@ -104,7 +99,7 @@ public class JobTests : Scene, IDisposable
         {
             raise(Vector3.zero);
             var text = combatText.GetComponentInChildren<TMP_Text>();
-            Assert.Equal((word, color), (text.text, text.color));
+            Assert.Equal((word, color with { a = 0 }), (text.text, text.color));
             Frames(3);
             Assert.Equal((0.5f, 0.25f, 1.75f), (text.color.a, text.transform.localScale.x, text.transform.position.y));
             Frames(1);
@@ -131,16 +126,9 @@ public class JobTests : Scene, IDisposable
         Assert.Equal((true, 0.4f), (protectionBar.enabled, protectionBar.fillAmount));
     }
 
-    [Fact]
-    public void MaxHealthOfZeroLeavesFillAndNumber()
-    {
-        Hit(-30);
-        player.StatContainer.SetStatValue(Pawn.Stats.StatName.MaxHealth, 0);
-        Hit(-10);
-        Assert.Equal((0.7f, "70 / 100"), (playerBar.fillAmount, healthNumber.text));
-    }
-
     private void Hit(float amount) => player.ChangeResourceValue(Health, amount);
+
+    private static (int, int, int, float, Vector4) Shown(VisualEffect vfx) => (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetVector4("Color"));
 
     private VisualEffect Number(int value, bool isCritical, bool isPlayer)
     {

@@ -1,25 +1,24 @@
 using System;
 using UnityEngine;
 
-namespace Core.Messaging
+namespace Core.Messaging;
+
+public static class MessageBus
 {
-    public static class MessageBus
-    {
-        public static Action<Vector3> OnEvade;
-        public static Action<Vector3> OnBlock;
-        public static Action<Vector3> OnTenacious;
-        public static Action<Vector3, float, bool, bool> OnDamage;
-        public static Action<Vector3, float> OnHeal;
-        public static Action<float> OnProtectionValueChange;
-    }
+    public static Action<Vector3> OnEvade;
+    public static Action<Vector3> OnBlock;
+    public static Action<Vector3> OnTenacious;
+    public static Action<Vector3, float, bool, bool> OnDamage;
+    public static Action<Vector3, float> OnHeal;
+    public static Action<float> OnProtectionValueChange;
+}
 
-    public static class GameplayMessageBus
-    {
-        public static Action<float, float> OnPlayerHasGottenExperience;
-    }
+public static class GameplayMessageBus
+{
+    public static Action<float, float> OnPlayerHasGottenExperience;
+}
 
-    public static class BossMessageBus
-    {
-        public static Action<Pawn.Pawn> BossArrival;
-    }
+public static class BossMessageBus
+{
+    public static Action<Pawn.Pawn> BossArrival;
 }
