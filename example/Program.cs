@@ -1,4 +1,4 @@
-// Plays Unity's part: builds the scene, raises the game's events, steps frames and prints what each script shows.
+// Plays Unity's part: builds the scene, raises events, steps frames and prints what each script shows.
 using Core.Messaging;
 using System;
 using TMPro;
@@ -28,7 +28,7 @@ scene.boss.ChangeResourceValue(Health, -125);
 Console.WriteLine($"3, 4. boss took 125, no log line: fill {boss.fillAmount}, text {scene.bossText.text}, animation {scene.bossAnimation.isPlaying}");
 UnityEngine.Object.Destroy(boss.gameObject);
 BossMessageBus.BossArrival?.Invoke(scene.boss);
-Console.WriteLine($"4. destroyed, then the boss arrives again: shown {boss.gameObject.activeSelf}");
+Console.WriteLine($"4. destroyed, the boss arrives again: shown {boss.gameObject.activeSelf}");
 
 VisualEffect first = null;
 foreach (var raise in new Action[] { () => OnDamage(Vector3.zero, 123, true, false), () => OnDamage(Vector3.zero, 45, false, true), () => OnDamage(Vector3.zero, 7, false, false), () => OnHeal(Vector3.zero, 20) })
@@ -36,7 +36,7 @@ foreach (var raise in new Action[] { () => OnDamage(Vector3.zero, 123, true, fal
     raise();
     var vfx = scene.damageNumbers.GetComponentInChildren<VisualEffect>();
     first ??= vfx;
-    Console.WriteLine($"5. digits {vfx.GetInt("Number1")} {vfx.GetInt("Number2")} {vfx.GetInt("Number3")}, XOffset {vfx.GetFloat("XOffset")}, Lifetime {vfx.GetFloat("Lifetime")}, colour {vfx.GetVector4("Color")}, {vfx.lastEvent} at {vfx.transform.position}, first instance {vfx == first}");
+    Console.WriteLine($"5. digits, XOffset, colour {Scene.Digits(vfx)}, Lifetime {vfx.GetFloat("Lifetime")}, {vfx.lastEvent} at {vfx.transform.position}, first instance {vfx == first}");
     Scene.Frames(2);
     Console.WriteLine($"5. after numberDuration: shown {vfx.gameObject.activeSelf}");
 }
@@ -54,9 +54,9 @@ foreach (var raise in new[] { OnEvade, OnBlock, OnTenacious })
 
 Console.WriteLine($"7, 8. at Awake: experience fill {scene.experienceBar.fillAmount}, protection shown {scene.protectionBar.enabled}");
 GameplayMessageBus.OnPlayerHasGottenExperience(30, 120);
-Console.WriteLine($"7. 30 of 120: fill {scene.experienceBar.fillAmount}, animation {scene.experienceAnimation.isPlaying}");
+var fill = scene.experienceBar.fillAmount;
 GameplayMessageBus.OnPlayerHasGottenExperience(50, 0);
-Console.WriteLine($"7. 50 of 0: fill {scene.experienceBar.fillAmount}");
+Console.WriteLine($"7. 30 of 120: fill {fill}, animation {scene.experienceAnimation.isPlaying}; 50 of 0: fill {scene.experienceBar.fillAmount}");
 OnProtectionValueChange(0.4f);
 Console.WriteLine($"8. 0.4: shown {scene.protectionBar.enabled}, fill {scene.protectionBar.fillAmount}");
 

@@ -7,7 +7,7 @@ using UnityEngine.Localization.Components;
 using UnityEngine.UI;
 using UnityEngine.VFX;
 
-// What a Unity scene and its prefabs would hold: fields are set before Awake, as deserialization does.
+// What a Unity scene and its prefabs would hold.
 public class Scene
 {
     public readonly Pawn.Pawn player, boss;
@@ -30,7 +30,7 @@ public class Scene
         boss.StatContainer.SetStatValue(StatName.MaxHealth, 500);
 
         playerBar = new GameObject("PlayerHealthBar").AddComponent<Image>();
-        Add<ImageFillResourceVisualizer>(playerBar, "isPlayer", true, "image", playerBar, "anim", Add<Animation>(playerBar), "turnOffWhenFull", true);
+        Add<ImageFillResourceVisualizer>(playerBar, "isPlayer", true, "anim", Add<Animation>(playerBar), "turnOffWhenFull", true);
         healthNumber = new GameObject("HealthNumber").AddComponent<TMP_Text>();
         Add<HealthNumberVisualizer>(healthNumber, "isPlayer", true, "isStartingEnabled", true, "text", Add<LocalizeStringEvent>(healthNumber, "StringReference", Entry("{cur} / {max}")));
         Add<DebugResourceVisualizer>(new GameObject("DebugLog").transform, "isPlayer", true, "mode", 1);
@@ -48,9 +48,9 @@ public class Scene
 
         experienceBar = new GameObject("ExperienceBar").AddComponent<Image>();
         experienceAnimation = Add<Animation>(experienceBar);
-        Add<ExperienceVisualizer>(experienceBar, "image", experienceBar, "anim", experienceAnimation);
+        Add<ExperienceVisualizer>(experienceBar, "anim", experienceAnimation);
         protectionBar = new GameObject("ProtectionBar").AddComponent<Image>();
-        Add<ProtectionAugVisualizer>(protectionBar, "fillImage", protectionBar);
+        Add<ProtectionAugVisualizer>(protectionBar);
     }
 
     public static void Frames(int count)
@@ -60,6 +60,8 @@ public class Scene
             Engine.Frame(0.25f);
         }
     }
+
+    public static (int, int, int, float, Vector4) Digits(VisualEffect vfx) => (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetVector4("Color"));
 
     private static T Add<T>(Component beside, params object[] fields) where T : Component, new()
     {

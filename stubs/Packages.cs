@@ -1,5 +1,4 @@
-// Stand-ins for Unity's packages: UI, TextMeshPro (its text shows the LocalizeStringEvent beside it), Localization
-// (with a string table that the host fills) and VFX Graph.
+// Stand-ins for Unity's UI, TextMeshPro, Localization (with a string table the host fills) and VFX Graph packages.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.Localization.SmartFormat.PersistentVariables;

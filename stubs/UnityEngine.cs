@@ -42,8 +42,7 @@ public class GameObject : Object
     internal static readonly List<GameObject> all = new();
     internal readonly List<Component> components = new();
     public readonly Transform transform;
-    public string name;
-    public string tag;
+    public string name, tag;
 
     public GameObject(string name)
     {
@@ -74,6 +73,7 @@ public class GameObject : Object
     {
         component.gameObject = this;
         components.Add(component);
+        component.Send("OnValidate");
         return Activate(component);
     }
 
@@ -163,20 +163,16 @@ public static class Engine
 
     public static void Set(object target, string name, object value)
     {
-        var type = target.GetType();
-        while (type.GetField(name, Object.Members) == null)
-        {
-            type = type.BaseType;
-        }
-        var field = type.GetField(name, Object.Members);
+        var field = Field(target.GetType(), name);
         field.SetValue(target, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, value) : value);
     }
+
+    private static FieldInfo Field(Type type, string name) => type.GetField(name, Object.Members) ?? Field(type.BaseType, name);
 
     public static void Clear()
     {
         GameObject.all.ToList().ForEach(Object.Destroy);
         DG.Tweening.DOTween.sequences.Clear();
-        Time.deltaTime = 0;
     }
 }
 

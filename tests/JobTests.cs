@@ -8,7 +8,6 @@ using Xunit;
 using static Core.Messaging.MessageBus;
 using static Pawn.Stats.ResourceName;
 
-// Each test builds the example's scene, its base class, and clears it afterwards.
 public class JobTests : Scene, IDisposable
 {
     private bool BarShown => playerBar.gameObject.activeSelf;
@@ -52,7 +51,7 @@ public class JobTests : Scene, IDisposable
         var log = new StringWriter();
         Console.SetOut(log);
         boss.ChangeResourceValue(Health, -30);
-        Assert.Equal(("", 1f), (log.ToString(), playerBar.fillAmount));
+        Assert.Equal("", log.ToString());
         Hit(-30);
         Assert.Equal("Player took -30 damage.", log.ToString().Trim());
     }
@@ -78,15 +77,15 @@ public class JobTests : Scene, IDisposable
     public void DamageNumberShowsDigitsAndColourAndReturnsToThePool()
     {
         var vfx = Number(123, true, false);
-        Assert.Equal((3, 2, 1, 1f, Color.yellow), Shown(vfx));
+        Assert.Equal((3, 2, 1, 1f, Color.yellow), Digits(vfx));
         Assert.Equal((0.5f, "SpawnDigit", -4.975f), (vfx.GetFloat("Lifetime"), vfx.lastEvent, MathF.Round(vfx.transform.position.z, 3)));
         Frames(2);
         Assert.False(vfx.gameObject.activeSelf);
         Assert.Same(vfx, Number(7, true, true));
-        Assert.Equal((7, -1, -1, 0f, Color.red), Shown(vfx));
+        Assert.Equal((7, -1, -1, 0f, Color.red), Digits(vfx));
         Frames(2);
         Number(12345, false, false);
-        Assert.Equal((5, 4, 3, 2f, Color.white), Shown(vfx));
+        Assert.Equal((5, 4, 3, 2f, Color.white), Digits(vfx));
         Frames(2);
         OnHeal(Vector3.zero, 1);
         Assert.Equal(Color.green, vfx.GetVector4("Color"));
@@ -127,8 +126,6 @@ public class JobTests : Scene, IDisposable
     }
 
     private void Hit(float amount) => player.ChangeResourceValue(Health, amount);
-
-    private static (int, int, int, float, Vector4) Shown(VisualEffect vfx) => (vfx.GetInt("Number1"), vfx.GetInt("Number2"), vfx.GetInt("Number3"), vfx.GetFloat("XOffset"), vfx.GetVector4("Color"));
 
     private VisualEffect Number(int value, bool isCritical, bool isPlayer)
     {

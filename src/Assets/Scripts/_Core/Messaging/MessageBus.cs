@@ -5,9 +5,7 @@ namespace Core.Messaging;
 
 public static class MessageBus
 {
-    public static Action<Vector3> OnEvade;
-    public static Action<Vector3> OnBlock;
-    public static Action<Vector3> OnTenacious;
+    public static Action<Vector3> OnEvade, OnBlock, OnTenacious;
     public static Action<Vector3, float, bool, bool> OnDamage;
     public static Action<Vector3, float> OnHeal;
     public static Action<float> OnProtectionValueChange;

@@ -10,8 +10,7 @@ public class Pawn : MonoBehaviour
 {
     private readonly Dictionary<ResourceName, float> resources = new();
 
-    public event Action<ResourceName, float> OnResourceValueChanged;
-    public event Action<ResourceName, float> OnResourceValueChangedByAmount;
+    public event Action<ResourceName, float> OnResourceValueChanged, OnResourceValueChangedByAmount;
 
     public StatContainer StatContainer { get; } = new();
 
