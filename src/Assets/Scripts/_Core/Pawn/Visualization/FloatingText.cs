@@ -44,7 +44,7 @@ namespace Pawn.Visualization
             textEvent.StringReference = combatTextValues.stringReference;
             textMesh.color = combatTextValues.color;
 
-            DG.Tweening.DOTween.Sequence()
+            DOTween.Sequence()
                 .Append(textMesh.DOFade(1, 0.1f).SetEase(Ease.InOutSine).From(0))
                 .Join(transform.DOScale(Vector3.zero, textDuration).SetEase(Ease.InBack).From(Vector3.one))
                 .Join(transform.DOLocalMoveY(location.y + startHeight + offsetHeight, textDuration).SetEase(Ease.InSine).From(location.y + startHeight))
